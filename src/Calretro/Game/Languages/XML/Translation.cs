@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Calretro.Game.Languages.XML{
 public class Translation {
 	[XmlAttribute("lang")]
-	public	SystemLanguage? lang;
+	public	SystemLanguage lang;
 
 	[XmlAttribute("val")]
 	public	string value;
