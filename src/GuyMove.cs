@@ -16,7 +16,6 @@ public class GuyMove : MonoBehaviour {
 
 	public GuyWalkDirection walkDirection = GuyWalkDirection.right;
 
-	private GuyJumper mGuyJumper;
 	/// <summary>
 	/// Set by DisconnectAll: the hero has left the level and never walks again.
 	/// </summary>
@@ -40,7 +39,7 @@ public class GuyMove : MonoBehaviour {
 		rigidbody.useGravity = false;
 		transform.parent = target;
 		enabled = false;
-		mGuyJumper.StopMe();
+		GetComponent<GuyJumper>().StopMe();
 		SendMessage("PlayAnimation", animation);
 		SendMessage("AnimationDirection", look);
 		if(walk != 0f){
@@ -71,29 +70,28 @@ public class GuyMove : MonoBehaviour {
 		DisconnectParent();
 		mLeftAll = true;
 		enabled = false;
-		mGuyJumper.StopMe();
+		GetComponent<GuyJumper>().StopMe();
 	}
 
 	public void PauseGame(){
 		mPauseMove = enabled;
-		mPauseJump = mGuyJumper.enabled;
+		mPauseJump = GetComponent<GuyJumper>().enabled;
 		mPauseGravity = rigidbody.useGravity;
 		mPauseVelocity = rigidbody.velocity;
 		enabled = false;
-		mGuyJumper.enabled = false;
+		GetComponent<GuyJumper>().enabled = false;
 		rigidbody.useGravity = false;
 		rigidbody.velocity = Vector3.zero;
 	}
 
 	public void UnPauseGame(){
 		enabled = mPauseMove;
-		mGuyJumper.enabled = mPauseJump;
+		GetComponent<GuyJumper>().enabled = mPauseJump;
 		rigidbody.useGravity = mPauseGravity;
 		rigidbody.velocity = mPauseVelocity;
 	}
 
 	void Start(){
-		mGuyJumper = GetComponent<GuyJumper>();
 		ControlerPac controler = GameObject.FindWithTag(Tags.controler).GetComponent<ControlerPac>();
 		controler.ScreenHit += Jump;
 		controler.TurnHit += Turn;
@@ -109,7 +107,7 @@ public class GuyMove : MonoBehaviour {
 	void Jump(){
 		if(!enabled) return;
 		enabled = false;
-		mGuyJumper.enabled = true;
+		GetComponent<GuyJumper>().enabled = true;
 		rigidbody.velocity = new Vector3(rigidbody.velocity.x, GuyJumper.jumpSpeed, 0f);
 		SendMessage("PlayAnimation", Animations.jump);
 	}

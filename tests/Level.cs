@@ -82,4 +82,67 @@ static class Level {
 		Floor(0f, -0.5f, 400f);
 		return Hero(0f, 0.5f);
 	}
+
+	public static Texture2D Art(string name){
+		Texture2D t = new Texture2D(1, 1);
+		t.name = name;
+		return t;
+	}
+
+	/// <summary>
+	/// Run() with the HUD art, the particles, the windows, the overlay and the level's other GUI objects.
+	/// </summary>
+	public static GameObject Full(){
+		GameObject hero = Run();
+		GuyHit hit = hero.GetComponent<GuyHit>();
+		hit.imageLife = Art("life");
+		hit.imageDot = Art("dot");
+		hit.imageScrew = Art("screw");
+		hit.imagePause = Art("pause");
+		hit.nextLevelName = "1_level_2";
+		foreach(string tag in new string[] { "ParticleGuyHit", "ParticleGuyScrew", "ShooterRed", "ShooterGreen" }){
+			Add(tag, 0f, -20f, typeof(ParticleSystem)).tag = tag;
+		}
+		Add("shot die", 0f, -20f, typeof(GuyShotDie));
+		Add("window screw", 0f, -20f, typeof(WindowScew));
+		Add("time", 0f, -20f, typeof(TimeAtack));
+		Window("pause", InfoWindow.Type.pause);
+		Window("failed", InfoWindow.Type.failed);
+		Window("continue", InfoWindow.Type.continues);
+		Add("overlay", 0f, -20f, typeof(Camera_newGUI)).GetComponent<Camera_newGUI>().showTime = 1f;
+		return hero;
+	}
+
+	/// <summary>
+	/// Window of 400 x 300 at (200, 90): exit, continue and reply buttons centred at x 280, 400 and 520, y 330.
+	/// </summary>
+	public static InfoWindow Window(string name, InfoWindow.Type type){
+		return Configured<InfoWindow>(name, w => {
+			w.type = type;
+			w.skin = new GUISkin();
+			w.texButtonExit = Art("exit");
+			w.texButtonContinue = Art("continue");
+			w.texReply = Art("reply");
+			w.position = new Rect(200f, 90f, 400f, 300f);
+			w.positionButtonExit = new Rect(40f, 200f, 80f, 80f);
+			w.positionButtonContinue = new Rect(160f, 200f, 80f, 80f);
+			w.positionReply = new Rect(280f, 200f, 80f, 80f);
+		});
+	}
+
+	public static InfoWindow Shown(string tag){
+		InfoWindow w = GameObject.FindWithTag(tag).GetComponent<InfoWindow>();
+		return w.enabled ? w : null;
+	}
+
+	/// <summary>
+	/// Levels "1_level_1", "1_level_2" and "menu_levels"; "1_level_1" is built by build and loaded.
+	/// </summary>
+	public static void Levels(System.Action build){
+		Host.AddLevel("1_level_1", build);
+		Host.AddLevel("1_level_2", () => new GameObject("next"));
+		Host.AddLevel("menu_levels", () => new GameObject("menu"));
+		Application.LoadLevel("1_level_1");
+		Host.Step();
+	}
 }
