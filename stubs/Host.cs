@@ -102,13 +102,6 @@ public static class Host {
 	}
 
 	static void EndFrame(){
-		foreach(var d in sDestroys.ToArray()){
-			if(sTime < d.Item2 - 1E-5) continue;
-			sDestroys.Remove(d);
-			GameObject g = d.Item1 as GameObject;
-			if(g != null) g.DestroyNow();
-			else d.Item1.mDestroyed = true;
-		}
 		if(sPendingLevel >= 0){
 			int index = sPendingLevel;
 			GameObject[] kept = GameObject.sAll.Where(g => g.transform.root.gameObject.mDontDestroy).ToArray();
@@ -124,6 +117,13 @@ public static class Host {
 					Call(c, "OnLevelWasLoaded", index, true);
 				}
 			}
+		}
+		foreach(var d in sDestroys.ToArray()){
+			if(sTime < d.Item2 - 1E-5) continue;
+			sDestroys.Remove(d);
+			GameObject g = d.Item1 as GameObject;
+			if(g != null) g.DestroyNow();
+			else d.Item1.mDestroyed = true;
 		}
 		Input.sTouches = new Touch[0];
 		Input.sKeys.Clear();
