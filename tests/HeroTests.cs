@@ -7,6 +7,7 @@ public class HeroTests {
 	[Fact]
 	public void HeroRunsJumpsOnTheRightHalfAndTurnsOnTheLeft(){
 		Host.Reset();
+		TextWriter output = Console.Out;
 		StringWriter console = new StringWriter();
 		Console.SetOut(console);
 		GameObject hero = Level.Run();
@@ -31,8 +32,8 @@ public class HeroTests {
 		Host.Run(1f);
 		Assert.Equal(GuyMove.GuyWalkDirection.left, hero.GetComponent<GuyMove>().walkDirection);
 		Assert.True(hero.transform.position.x < x - 4f);
+		Console.SetOut(output);
 		Assert.DoesNotContain("has no receiver", console.ToString());
-		Console.Out.Flush();
 	}
 
 	[Fact]
