@@ -66,6 +66,7 @@ public class Screw:MonoBehaviour {
 	
 	public void	PauseGame(){
 		enabled = false;
+		rigidbody.velocity = Vector3.zero;
 	}	
 	
 	public void	UnPauseGame(){

@@ -44,7 +44,7 @@ public class TimeAtack : MonoBehaviour {
 
 		GUI.color = Color.white;
 		// For example, 125 seconds is shown as "02:05".
-		GUI.Label (positionCurrentTime, string.Format("{0:00}:{1:00}", Mathf.Floor(time/60), (time % 60)));
+		GUI.Label (positionCurrentTime, string.Format("{0:00}:{1:00}", Mathf.Floor(time/60), Mathf.Floor(time % 60)));
 		GUI.skin.label.font = _skinFont;
 
 		GUI.skin = skin1;

@@ -30,6 +30,7 @@ public class CatcherTests {
 		GameObject wall = hero.transform.parent.gameObject;
 		Assert.True(Body(hero).IsPlaying(Animations.wall));
 		Assert.True(wall.audio.isPlaying);
+		Assert.Equal("glue_wall", wall.audio.clip.name);
 		Host.Touch(600f, 240f);
 		Host.Run(0.04f);
 

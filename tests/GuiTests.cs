@@ -19,6 +19,10 @@ public class GuiTests {
 		Host.Step();
 		Assert.Null(Level.Shown(Tags.guiPause));
 		Host.Run(4.2f);
+		GameObject screw = Level.Add("screw", hero.transform.position.x, hero.transform.position.y + 1.45f, typeof(Screw));
+		screw.collider.isTrigger = true;
+		screw.rigidbody.useGravity = false;
+		Host.Run(0.04f);
 		Host.Press(KeyCode.Escape);
 		Host.Step();
 
@@ -26,14 +30,17 @@ public class GuiTests {
 		Assert.True(GameObject.FindWithTag(Tags.gameMusic).audio.mute);
 		Assert.False(mover.enabled);
 		Vector3 p = hero.transform.position;
+		Vector3 s = screw.transform.position;
 		Host.Run(0.5f);
 		Assert.Equal(p, hero.transform.position);
+		Assert.Equal(s, screw.transform.position);
 		Host.Click(400f, 330f);
 		Host.Run(0.5f);
 		Assert.Null(Level.Shown(Tags.guiPause));
 		Assert.False(GameObject.FindWithTag(Tags.gameMusic).audio.mute);
 		Assert.True(mover.enabled);
 		Assert.True(hero.transform.position.x > p.x + 2f);
+		Assert.True(screw == null);
 	}
 
 	[Fact]
@@ -98,7 +105,7 @@ public class GuiTests {
 		Level.Full();
 		TimeAtack time = GameObject.FindWithTag(Tags.guiTimeAtack).GetComponent<TimeAtack>();
 		time.startWaitTime = 1f;
-		Host.Run(1.5f);
+		Host.Run(1.8f);
 		Assert.Contains("00:00", Host.Drawn);
 		Host.Run(1f);
 		Assert.Contains("00:01", Host.Drawn);
@@ -111,7 +118,7 @@ public class GuiTests {
 		Assert.Contains("00:01", Host.Drawn);
 		time.NextLevel();
 		float best = PlayerPrefs.GetFloat(TimeAtack.BEST_TIME_PREFF_KEY);
-		Assert.InRange(best, 1.4f, 1.6f);
+		Assert.InRange(best, 1.7f, 1.9f);
 
 		TimeAtack slower = Level.Add("slower", 0f, 0f, typeof(TimeAtack)).GetComponent<TimeAtack>();
 		Host.Run(2f);
