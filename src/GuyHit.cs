@@ -202,8 +202,9 @@ public class GuyHit : MonoBehaviour {
 			mGuiWin = GameObject.FindWithTag(Tags.guiPause).GetComponent<InfoWindow>();
 		}
 		
-        // A window already showing means the game is paused; this stops pausing twice.
-        if (mGuiWin.enabled == true)
+        // A window already showing means the game is paused; this stops pausing twice. After death or
+        // the level's end the result window stays, so there is nothing to pause.
+        if (mGuiWin.enabled == true || imDie || mHideGUI)
             return;
         
 		PauseGameObjects();
@@ -384,8 +385,8 @@ public class GuyHit : MonoBehaviour {
 		Fade fade = obj.AddComponent(typeof(Fade)) as Fade;
 		fade.fadeDirection = Fade.FadeDirection.fadeOut;
 		fade.transform.position = Vector3.left * 20;
-		fade.color = Resources.LoadAssetAtPath(InfoWindow.resourceTextureColor, typeof(Texture2D)) as Texture2D;
-		fade.skin = Resources.LoadAssetAtPath(InfoWindow.resourceGuiSkin, typeof(GUISkin)) as GUISkin;
+		fade.color = Resources.Load(InfoWindow.resourceTextureColor, typeof(Texture2D)) as Texture2D;
+		fade.skin = Resources.Load(InfoWindow.resourceGuiSkin, typeof(GUISkin)) as GUISkin;
 		fade.offsetStartTime = 0.2f;
 		fade.time = 0.4f;
 		

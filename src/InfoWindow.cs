@@ -4,9 +4,9 @@ using Calretro.Game.Languages;
 
 [AddComponentMenu("GUI/Info Window")]
 public class InfoWindow : MonoBehaviour {
-	public static readonly string resourceGuiSkin = "Assets" + "/GUI/GarvalixSkin.guiskin";
+	public static readonly string resourceGuiSkin = "GUI/GarvalixSkin";
 	
-	public static readonly string resourceTextureColor = "Assets" + "/GUI/b_dot.png";
+	public static readonly string resourceTextureColor = "GUI/b_dot";
 		
 	public delegate void ButtonEvent(InfoWindow wind);
 	public delegate void ActionEvent(Type type);

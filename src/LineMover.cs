@@ -93,11 +93,12 @@ public class LineMover : MonoBehaviour {
 		}
 
 		if(lineMove){
-			mTransform.Translate(mLineMove * Time.deltaTime);
+			mTransform.Translate(mLineMove * Time.deltaTime, Space.World);
 			float curentDystans = (mTransform.position - mLineStartPos).magnitude;
 			// Flips at the far point; later flips come from the distance to that point, so the
-			// range is not symmetric about the start.
-			if(curentDystans >= mLineDystans){
+			// range is not symmetric about the start. Only a move away from that point flips, so a
+			// long frame's overshoot is walked back.
+			if(curentDystans >= mLineDystans && Vector3.Dot(mLineMove, mTransform.position - mLineStartPos) > 0f){
 				mLineMove = mLineMove * -1f;
 			}
 		}

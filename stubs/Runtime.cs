@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: time, screen, input, resources, levels, player prefs, coroutine waits and the console.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -77,6 +78,13 @@ public class Resources {
 		case ".ogg":
 			res = new AudioClip();
 			break;
+		case ".png":
+			byte[] png = File.ReadAllBytes(file);
+			res = new Texture2D(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
+			break;
+		case ".guiskin":
+			res = new GUISkin();
+			break;
 		}
 		if(res != null) res.name = Path.GetFileName(path);
 		return res;
@@ -85,14 +93,11 @@ public class Resources {
 	public static Object Load(string path, Type systemTypeInstance){
 		Object res = Load(path);
 		return systemTypeInstance.IsInstanceOfType(res) ? res : null;
-	}
+	}}
 
-	/// <summary>
-	/// Works in Unity's editor only; a built player gets null.
-	/// </summary>
-	public static Object LoadAssetAtPath(string assetPath, Type type){
-		return null;
-	}
+public enum Space {
+	World,
+	Self
 }
 
 public class AsyncOperation {

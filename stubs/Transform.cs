@@ -79,6 +79,10 @@ public class Transform : Component, IEnumerable {
 		position = position + rotation * translation;
 	}
 
+	public void Translate(Vector3 translation, Space relativeTo){
+		position = position + (relativeTo == Space.World ? translation : rotation * translation);
+	}
+
 	public void Rotate(float xAngle, float yAngle, float zAngle){
 		mLocalRotation = mLocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 	}

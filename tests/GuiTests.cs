@@ -41,6 +41,10 @@ public class GuiTests {
 		Assert.True(mover.enabled);
 		Assert.True(hero.transform.position.x > p.x + 2f);
 		Assert.True(screw == null);
+		hero.GetComponent<GuyHit>().NextLevel();
+		Host.Press(KeyCode.P);
+		Host.Step();
+		Assert.Null(Level.Shown(Tags.guiPause));
 	}
 
 	[Fact]

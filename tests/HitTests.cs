@@ -93,7 +93,13 @@ public class HitTests {
 		Assert.Null(Level.Shown(Tags.guiFailed));
 		Host.Run(0.2f);
 		Assert.NotNull(Level.Shown(Tags.guiFailed));
+		Host.Press(KeyCode.P);
+		Host.Step();
+		Assert.Null(Level.Shown(Tags.guiPause));
 		Host.Click(280f, 330f);
+		Host.Step();
+		Fade fade = GameObject.Find("fadeOut").GetComponent<Fade>();
+		Assert.True(fade.color.width == 1 && fade.skin != null);
 		Host.Run(1f);
 		Assert.Equal("menu_levels", Application.loadedLevelName);
 	}

@@ -8,10 +8,10 @@ public class LanguageTests {
 	[Fact]
 	public void TextsTakeTheSystemLanguageAndUnknownIdsKeepTheirs(){
 		Host.Reset();
-		Level.Base();
-		CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
 		GameObject label = Level.Add("label", 0f, 0f, typeof(Text), typeof(TextMesh));
 		label.AddComponent<LangText>().id = "pause";
+		Level.Base();
+		CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
 		GameObject other = Level.Add("other", 0f, 0f, typeof(Text));
 		other.GetComponent<Text>().text = "kept";
 		other.AddComponent<LangText>().id = "no such id";

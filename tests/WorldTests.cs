@@ -32,6 +32,7 @@ public class WorldTests {
 	public void MoversFollowTheirPathsAndStopOnPause(){
 		Host.Reset();
 		LineMover line = Level.Configured<LineMover>("line", m => {
+			m.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 			m.speed = 1f;
 			m.dystans = 2f;
 			m.lineMove = true;
@@ -65,6 +66,10 @@ public class WorldTests {
 		Host.Run(1f);
 		Near(new Vector3(2f, 2f, 0f), wave.transform.position);
 		Assert.InRange(line.transform.position.x, -0.1f, 0.1f);
+		line.UnPauseGame();
+		Host.Step(1.5f);
+		Host.Run(0.5f);
+		Assert.InRange(line.transform.position.x, -2.1f, -1.9f);
 	}
 
 	[Fact]
@@ -116,11 +121,13 @@ public class WorldTests {
 		GameObject thing = Level.Add("thing", 0f, 0f);
 		GameObject anim = Level.Add("anim", 0f, 0f, typeof(Animation));
 		GameObject sound = Level.Add("sound", 0f, 0f, typeof(AudioSource));
+		GameObject later = Level.Add("later", 0f, 0f);
 		Switcher s = Level.Configured<Switcher>("switch", t => t.actives = new FxTriggerBase.ActionObject[] {
 			new FxTriggerBase.ActionObject { target = script },
 			new FxTriggerBase.ActionObject { component = FxTriggerBase.ComponentType.GameObject, action = FxTriggerBase.ActionType.turnOff, target = thing },
 			new FxTriggerBase.ActionObject { component = FxTriggerBase.ComponentType.Animation, target = anim, turnAfterTime = 0.5f },
 			new FxTriggerBase.ActionObject { component = FxTriggerBase.ComponentType.Audio, target = sound },
+			new FxTriggerBase.ActionObject { component = FxTriggerBase.ComponentType.GameObject, target = later, turnAfterTime = 1.5f },
 		});
 		GameObject on = Level.Add("on", 0f, 0f), off = Level.Add("off", 0f, 0f);
 		on.transform.parent = s.transform;
@@ -146,6 +153,8 @@ public class WorldTests {
 		Assert.False(anim.animation.isPlaying);
 		Assert.False(sound.audio.isPlaying);
 		Assert.True(off.activeSelf && !on.activeSelf);
+		Host.Run(1f);
+		Assert.False(later.activeSelf);
 	}
 
 	[Fact]

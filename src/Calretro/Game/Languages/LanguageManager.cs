@@ -9,8 +9,9 @@ public class LanguageManager : SingleDontDestroy<LanguageManager> {
 	private Calretro.Game.Languages.XML.Languages langs;
 
 	
-	// Use this for initialization
-	public void Start () {
+	// Loads in Awake, so texts whose Start runs first still find the translations.
+	public override void Awake () {
+		base.Awake();
 		// Loads the Languages TextAsset from Resources; if it is missing, xmlasset is null and
 		// reading its text fails.
 		TextAsset xmlasset = (TextAsset)Resources.Load("Languages", 

@@ -158,16 +158,20 @@ public abstract class FxTriggerBase : MonoBehaviour {
 	
 	protected IEnumerator SwichDelayComponent(MonoBehaviour component, float time, bool action) {
 		yield return new WaitForSeconds(time);
+		// Switched off while waiting: the delayed action is dropped.
+		if (!_switch) yield break;
 		((MonoBehaviour)component).enabled = action;
 	}
 	
 	protected IEnumerator SwichDelayGameObject(GameObject gameObject, float time, bool action) {
 		yield return new WaitForSeconds(time);
+		if (!_switch) yield break;
 		gameObject.SetActive(action);
 	}
 	
 	protected IEnumerator SwichDelayAnimation(Animation anim, float time, bool action) {
 		yield return new WaitForSeconds(time);
+		if (!_switch) yield break;
 		if (action) {
 			anim.Play();
 		} else {
@@ -177,6 +181,7 @@ public abstract class FxTriggerBase : MonoBehaviour {
 	
 	protected IEnumerator SwichDelayAudio(AudioSource audio, float time, bool action) {
 		yield return new WaitForSeconds(time);
+		if (!_switch) yield break;
 		if (action) {
 			audio.Play();
 		} else {
