@@ -93,7 +93,8 @@ public class Resources {
 	public static Object Load(string path, Type systemTypeInstance){
 		Object res = Load(path);
 		return systemTypeInstance.IsInstanceOfType(res) ? res : null;
-	}}
+	}
+}
 
 public enum Space {
 	World,
