@@ -13,7 +13,7 @@ public class GuyBubleRotate : MonoBehaviour
 	/// </summary>
 	public void BubleRotate(bool val)
 	{
-		GuyMove gm = GetComponent<GuyMove>() as GuyMove;
+		GuyMove gm = GetComponent<GuyMove>();
 		
 		if (!val)
 			SendMessage("AnimationDirection", gm.walkDirection);

@@ -117,11 +117,11 @@ public class GuyHit : MonoBehaviour {
             return;
         
         if (mGuyMove == null) {
-            mGuyMove = GetComponent<GuyMove>() as GuyMove;
+            mGuyMove = GetComponent<GuyMove>();
         }
         
         if (mGuyJumper == null) {
-            mGuyJumper = GetComponent<GuyJumper>() as GuyJumper;
+            mGuyJumper = GetComponent<GuyJumper>();
         }
         
         

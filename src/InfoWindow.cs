@@ -223,7 +223,7 @@ public class InfoWindow : MonoBehaviour {
 
 	private void LockControler()
 	{
-		ControlerPac c = GameObject.FindWithTag(Tags.controler).GetComponent<ControlerPac>() as ControlerPac;
+		ControlerPac c = GameObject.FindWithTag(Tags.controler).GetComponent<ControlerPac>();
 		c.enabled = false;
 	}
 

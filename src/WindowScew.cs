@@ -79,7 +79,7 @@ public class WindowScew : MonoBehaviour {
 	}
 
 	void Start() {
-		mSceneName = Application.loadedLevelName as string;
+		mSceneName = Application.loadedLevelName;
 		mLastScewCount = GetScrewStatus(mSceneName);
 	}
 }

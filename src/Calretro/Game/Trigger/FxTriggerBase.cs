@@ -160,7 +160,7 @@ public abstract class FxTriggerBase : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		// Switched off while waiting: the delayed action is dropped.
 		if (!_switch) yield break;
-		((MonoBehaviour)component).enabled = action;
+		component.enabled = action;
 	}
 	
 	protected IEnumerator SwichDelayGameObject(GameObject gameObject, float time, bool action) {
