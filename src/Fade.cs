@@ -24,9 +24,8 @@ public class Fade : MonoBehaviour {
 	AudioSource mGameMusic;
 
 	void OnDrawGizmos(){
-		Transform screen = base.transform;
 		Gizmos.color = Color.blue;
-		Gizmos.DrawWireCube(screen.position, new Vector3(1f, 1f, 1f));
+		Gizmos.DrawWireCube(transform.position, new Vector3(1f, 1f, 1f));
 	}
 	void OnGUI ()
 	{

@@ -30,20 +30,18 @@ public class GlueWall : MonoBehaviour {
 		// A normal pointing left means contact on the right face, so it is refused when only the
 		// left side sticks.
 		if(collVector.x < 0f){
-			Vector3 c1 = c;
 			Vector3 c2 = g.transform.position + cRight;
 			float angle = Mathf.Abs(Vector3.Angle(collVector, Vector3.left));
 		
-			if(angle > 20f || c1.x < c2.x-0.05f ||
+			if(angle > 20f || c.x < c2.x-0.05f ||
 				collDir == Direction.left)
 				return false;
 		}
 		else{
-			Vector3 c1 = c;
 			Vector3 c2 = g.transform.position + cLeft;
 			float angle = Mathf.Abs(Vector3.Angle(collVector, Vector3.right));
 		
-			if(angle > 20f || c1.x > c2.x+0.05f ||
+			if(angle > 20f || c.x > c2.x+0.05f ||
 				collDir == Direction.right)
 				return false;
 		}

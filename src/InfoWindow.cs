@@ -109,13 +109,10 @@ public class InfoWindow : MonoBehaviour {
 		mEmptyContent = new GUIContent ();
 		mLockButton = false;
 		
-		string name;
 		foreach(Transform t in transform){
-			name = t.name;
-
-			if(name == "jingle"){
+			if(t.name == "jingle"){
 				soundJingle = t.gameObject;
-			}else if(name == "click"){
+			}else if(t.name == "click"){
 				soundClick = t.gameObject;
 			}
 		}
@@ -202,9 +199,8 @@ public class InfoWindow : MonoBehaviour {
 	}
 	
 	public void OnDrawGizmos(){
-		Transform screen = base.transform;
 		Gizmos.color = Color.blue;
-		Gizmos.DrawWireCube(screen.position, new Vector3(1f, 1f, 1f));
+		Gizmos.DrawWireCube(transform.position, new Vector3(1f, 1f, 1f));
 	}
 	
 	private void PlayJingle(){

@@ -51,9 +51,8 @@ public class TimeAtack : MonoBehaviour {
 		GUI.matrix = matrix;
 	}
 	void OnDrawGizmos(){
-		Transform screen = base.transform;
 		Gizmos.color = Color.blue;
-		Gizmos.DrawWireCube(screen.position, new Vector3(1f, 1f, 1f));
+		Gizmos.DrawWireCube(transform.position, new Vector3(1f, 1f, 1f));
 	}
 
 	void Awake() {

@@ -30,15 +30,13 @@ public class LanguageManager : SingleDontDestroy<LanguageManager> {
 	/// duplicates.
 	/// </summary>
 	public	string FindText(string id, SystemLanguage lang){
-		string res = null;
-
 		Keyword k = langs.keywords.Find(x => x.id == id);
 		if(k != null){
 			Translation t = k.translations.Find(y => y.lang == lang);
-			return t != null ? t.value : res;
+			return t != null ? t.value : null;
 		}
 
-		return res;
+		return null;
 	}
 }
 }
