@@ -29,32 +29,32 @@ public class Fade : MonoBehaviour {
 	}
 	void OnGUI ()
 	{
-		GUISkin mSkin = GUI.skin;
+		GUISkin oldSkin = GUI.skin;
 		if(skin != null)
 		{
 			GUI.skin = skin;
 		}else{
-			skin = mSkin;
+			skin = oldSkin;
 		}
 
-		Color mColor = GUI.color;
-		float mPreAlpha = mColor.a;
+		Color guiColor = GUI.color;
+		float preAlpha = guiColor.a;
 
 		Texture2D bakgBack = skin.box.normal.background;
 		skin.box.normal.background = color;
 		GUI.depth = 0;
-		mColor.a = mAlpha;
+		guiColor.a = mAlpha;
 
-		GUI.color = mColor;
+		GUI.color = guiColor;
 		// The box starts 100 px off-screen and is 110 px larger than the screen, so it covers
 		// every edge, including the right and bottom.
 		GUI.Box(new Rect(-100, -100, Screen.width + 110, Screen.height + 110), mContent);
 
 		skin.box.normal.background = bakgBack;
-		mColor.a = mPreAlpha;
+		guiColor.a = preAlpha;
 
-		GUI.skin = mSkin;
-		GUI.color = mColor;
+		GUI.skin = oldSkin;
+		GUI.color = guiColor;
 	}
 
 	void Awake() {

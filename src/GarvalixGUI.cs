@@ -12,9 +12,9 @@ public class GarvalixGUI {
 		
 		// Landscape screens scale by width and portrait screens by height. For example, 1600x960
 		// gives a scale of 2.
-		float usedMatrix = (Screen.width > Screen.height) ? scaleFactorX : scaleFactorY;
+		float usedScale = (Screen.width > Screen.height) ? scaleFactorX : scaleFactorY;
 		
-		Vector3 guiScale = new Vector3( usedMatrix,  usedMatrix,  1);
+		Vector3 guiScale = new Vector3( usedScale,  usedScale,  1);
 		return Matrix4x4.TRS(Vector3.zero, Quaternion.identity, guiScale);
 	}
 }
