@@ -73,9 +73,9 @@ public class Pendulum:MonoBehaviour {
 				mDAngle += 360;
 			}
 		}else {
-			// 0.017453292 converts degrees to radians, so t runs 0..1 and back as mDAngle goes
+			// Deg2Rad converts degrees to radians, so t runs 0..1 and back as mDAngle goes
 			// through 360.
-			float t = (1 + Mathf.Sin(0.017453292f * mDAngle))/2;
+			float t = (1 + Mathf.Sin(Mathf.Deg2Rad * mDAngle))/2;
 			Quaternion q = Quaternion.Lerp(mFromAngle,mToAngle,t);
 			Vector3 vp = transform.position;
 			foreach(ChildRays cr in mChildRays){

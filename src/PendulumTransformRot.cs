@@ -49,7 +49,7 @@ public class PendulumTransformRot:MonoBehaviour {
 				mDAngle += 360;
 			}
 		}else {
-			float t = (1 + Mathf.Sin(0.017453292f * mDAngle))/2;
+			float t = (1 + Mathf.Sin(Mathf.Deg2Rad * mDAngle))/2;
 			Quaternion q = Quaternion.Lerp(mFromAngle,mToAngle,t);
 			transform.localRotation = q;
 			

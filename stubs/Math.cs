@@ -184,6 +184,8 @@ public struct Matrix4x4 {
 }
 
 public struct Mathf {
+	public const float Deg2Rad = (float)(Math.PI / 180.0);
+
 	public static float Abs(float f){ return Math.Abs(f); }
 	public static float Sin(float f){ return (float)Math.Sin(f); }
 	public static float Cos(float f){ return (float)Math.Cos(f); }
